@@ -13,11 +13,10 @@ while (!Engine.Quitting && (line = Console.ReadLine()) != null)
 {
 	string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 	if (words.Length == 0) continue;
-	if (words.Length == 2 && (words[0] == "press" || words[0] == "release") &&
-	    char.IsLetter(words[1][0]) && Enum.TryParse(words[1], out KeyCode key) && key != KeyCode.None)
+	if (words.Length == 2 && (words[0] == "press" || words[0] == "release") && words[1] != "None" && Enum.GetNames<KeyCode>().Contains(words[1]))
 	{
-		if (words[0] == "press") Engine.Press(key);
-		else Engine.Release(key);
+		if (words[0] == "press") Engine.Press(Enum.Parse<KeyCode>(words[1]));
+		else Engine.Release(Enum.Parse<KeyCode>(words[1]));
 	}
 	else if (words.Length == 2 && words[0] == "wait" &&
 	         float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds) && float.IsFinite(seconds) && seconds >= 0)
