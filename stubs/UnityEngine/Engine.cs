@@ -51,7 +51,8 @@ namespace UnityEngine
 		{
 			Time.deltaTime = FRAME_TIME;
 			Time.time += FRAME_TIME;
-			foreach (MonoBehaviour script in Scripts())
+			List<MonoBehaviour> scripts = Objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+			foreach (MonoBehaviour script in scripts)
 			{
 				if (!script.started && Live(script))
 				{
@@ -59,15 +60,10 @@ namespace UnityEngine
 					script.Send("Start");
 				}
 			}
-			foreach (MonoBehaviour script in Scripts()) if (script.started && Live(script)) script.Send("FixedUpdate");
+			foreach (MonoBehaviour script in scripts) if (script.started && Live(script)) script.Send("FixedUpdate");
 			Step(FRAME_TIME);
-			foreach (MonoBehaviour script in Scripts()) if (script.started && Live(script)) script.Send("Update");
+			foreach (MonoBehaviour script in scripts) if (script.started && Live(script)) script.Send("Update");
 			Input.down.Clear();
-		}
-
-		static List<MonoBehaviour> Scripts()
-		{
-			return Objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
 		}
 
 		static bool Live(Behaviour behaviour)
