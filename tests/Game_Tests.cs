@@ -115,6 +115,19 @@ public class Game_Tests
 		Assert.Equal(Player.transform.position.x + 3.75f * 1280 / 720, Main.Game_Camera.transform.position.x, 3);
 	}
 
+	[Theory]
+	[InlineData(false, true)]
+	[InlineData(true, false)]
+	public void In_the_editor_a_key_taps_unless_the_mobile_only_flag_is_set(bool only_mobile, bool started)
+	{
+		Launch();
+		Engine.Platform = RuntimePlatform.WindowsEditor;
+		Main.DEBUG__ONLY_MOBILE = only_mobile;
+		Tap();
+
+		Assert.Equal(started, Main.Game_started);
+	}
+
 	[Fact]
 	public void A_tap_jumps_a_held_one_higher_and_a_tap_before_landing_jumps_on_landing()
 	{

@@ -15,6 +15,7 @@ namespace UnityEngine
 		public static readonly List<GameObject> Objects = new List<GameObject>();
 		public static readonly List<string> Heard = new List<string>();
 		public static bool Quitting;
+		public static RuntimePlatform Platform = RuntimePlatform.LinuxPlayer;
 		static HashSet<(BoxCollider2D, BoxCollider2D)> contacts = new HashSet<(BoxCollider2D, BoxCollider2D)>();
 
 		// A new, empty scene, as at the program's start (PlayerPrefs read again from their file).
@@ -28,6 +29,7 @@ namespace UnityEngine
 			Input.down.Clear();
 			PlayerPrefs.values = null;
 			Quitting = false;
+			Platform = RuntimePlatform.LinuxPlayer;
 			Time.time = 0;
 		}
 

@@ -1,6 +1,7 @@
 // Stand-in for Unity's platform services (Input, Screen, Application, PlayerPrefs, Resources, Debug):
 // keys come from the host through Engine.Press and Engine.Release; the screen is 1280x720 and never
-// drawn, so a screenshot is a blank PNG; PlayerPrefs live in a plain file. Written from the game's calls.
+// drawn, so a screenshot is a blank PNG; PlayerPrefs live in a plain file; the platform is a Linux player
+// unless Engine.Platform says otherwise. Written from the game's calls.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,7 +61,7 @@ namespace UnityEngine
 	{
 		public static int targetFrameRate;
 
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static RuntimePlatform platform { get { return Engine.Platform; } }
 
 		public static void Quit()
 		{

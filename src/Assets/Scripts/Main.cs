@@ -351,7 +351,7 @@ public class Main : MonoBehaviour // точка входа
 
 	public static bool PC_Build()
 	{
-		bool PC_build = true;
+		bool PC_build = false;
 
 		if (Application.platform == RuntimePlatform.WindowsEditor ||
 		    Application.platform == RuntimePlatform.OSXEditor)

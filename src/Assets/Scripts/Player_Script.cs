@@ -242,7 +242,7 @@ public class Player_Script : MonoBehaviour
 		Stop_ground_Collisions (col);
 	}
 
-	private void OnCollitionStay2D (Collision2D col)
+	private void OnCollisionStay2D (Collision2D col)
 	{
 		Check_for_ground_Collisions (col);
 	}
