@@ -251,18 +251,18 @@ public class Generation : MonoBehaviour {
 			int Type_4 = Map_of_shuriken & 2;
 			int Type_5 = Map_of_shuriken & 1;
 
-			float SHIFT_X = shift_x;
+			float Wall_shift_x = shift_x;
 
 			if (trap_type == Traps.Shuriken_wall_easy_shifted) {
-				SHIFT_X += SHIFT_RANDOM_WALL;
+				Wall_shift_x += SHIFT_RANDOM_WALL;
 				Change_zone_cooldown+= SHIFT_RANDOM_WALL;
 			}
 			
-			if (Type_1 == 16) Create_Trap (Traps.Shuriken_very_low, SHIFT_X);
-			if (Type_2 == 8) Create_Trap (Traps.Shuriken_low, SHIFT_X);
-			if (Type_3 == 4) Create_Trap (Traps.Shuriken_middle, SHIFT_X);
-			if (Type_4 == 2) Create_Trap (Traps.Shuriken_high, SHIFT_X);
-			if (Type_5 == 1) Create_Trap (Traps.Shuriken_very_high, SHIFT_X);
+			if (Type_1 == 16) Create_Trap (Traps.Shuriken_very_low, Wall_shift_x);
+			if (Type_2 == 8) Create_Trap (Traps.Shuriken_low, Wall_shift_x);
+			if (Type_3 == 4) Create_Trap (Traps.Shuriken_middle, Wall_shift_x);
+			if (Type_4 == 2) Create_Trap (Traps.Shuriken_high, Wall_shift_x);
+			if (Type_5 == 1) Create_Trap (Traps.Shuriken_very_high, Wall_shift_x);
 		}
 		else if (trap_type == Traps.Spikes_up_and_middle_shuriken) {
 			Create_Trap (Traps.Spikes_up, shift_x);

@@ -30,31 +30,31 @@ public class Rainbow_Color : MonoBehaviour
 
 		Color color = new Color();
 
-		const float PI_PER_6 = Mathf.PI/3;
+		const float PI_PER_3 = Mathf.PI/3;
 		// R = 1, G -> 1(++)
-		if (anim < PI_PER_6)	color = new Color (1, 
-		                                           anim/PI_PER_6, 
+		if (anim < PI_PER_3)	color = new Color (1, 
+		                                           anim/PI_PER_3, 
 		                                           0);
 		// R -> 0(--), G = 1
-		else if (anim < 2*PI_PER_6)	color = new Color ((2*PI_PER_6-anim)/PI_PER_6, 
+		else if (anim < 2*PI_PER_3)	color = new Color ((2*PI_PER_3-anim)/PI_PER_3, 
 		                                              1,                               
 		                                              0);
 		// G = 1 , B -> 1(++)
-		else if (anim < 3*PI_PER_6)	color = new Color (0,                                 
+		else if (anim < 3*PI_PER_3)	color = new Color (0,                                 
 		                                               1,                                 
-		                                               (anim - 2*PI_PER_6)/PI_PER_6);
+		                                               (anim - 2*PI_PER_3)/PI_PER_3);
 		// G -> 0(--), B = 1
-		else if (anim < 4*PI_PER_6)	color = new Color (0, 
-		                                   (4*PI_PER_6 - anim)/PI_PER_6, 
+		else if (anim < 4*PI_PER_3)	color = new Color (0, 
+		                                   (4*PI_PER_3 - anim)/PI_PER_3, 
 		                                               1);
 		// R -> 1(++), B = 1
-		else if (anim < 5*PI_PER_6)	color = new Color ((anim - 4*PI_PER_6)/PI_PER_6, 
+		else if (anim < 5*PI_PER_3)	color = new Color ((anim - 4*PI_PER_3)/PI_PER_3, 
 		                                               0, 
 		                                               1);
 		// R = 1, B -> 0(--)
 		else 						color = new Color (1, 
 		                                               0, 
-		                                              (2*Mathf.PI-anim)/PI_PER_6);
+		                                              (2*Mathf.PI-anim)/PI_PER_3);
 
 		return color;
 	}
