@@ -208,48 +208,42 @@ public class Generation : MonoBehaviour {
 				switch (Random_number) {
 				case 0: Map_of_shuriken = Convert.ToInt32("11100", 2);
 					break;
-				case 1: Map_of_shuriken = Convert.ToInt32("11001", 2);;
+				case 1: Map_of_shuriken = Convert.ToInt32("11001", 2);
 					break;
-				case 2: Map_of_shuriken = Convert.ToInt32("10011", 2);;
+				case 2: Map_of_shuriken = Convert.ToInt32("10011", 2);
 					break;
-				case 3: Map_of_shuriken = Convert.ToInt32("10010", 2);;
+				case 3: Map_of_shuriken = Convert.ToInt32("10010", 2);
 					break;
-				case 4: Map_of_shuriken = Convert.ToInt32("10100", 2);;
+				case 4: Map_of_shuriken = Convert.ToInt32("10100", 2);
 					break;
-				case 5: Map_of_shuriken = Convert.ToInt32("01111", 2);;
+				case 5: Map_of_shuriken = Convert.ToInt32("01111", 2);
 					break;
 				}
 			}
 			else if (trap_type == Traps.Shuriken_wall_medium) {
 				Random_number = UnityEngine.Random.Range(0, 4);
 				switch (Random_number) {
-				case 0: Map_of_shuriken = Convert.ToInt32("10110", 2);;
+				case 0: Map_of_shuriken = Convert.ToInt32("10110", 2);
 					break;
-				case 1: Map_of_shuriken = Convert.ToInt32("10101", 2);;
+				case 1: Map_of_shuriken = Convert.ToInt32("10101", 2);
 					break;
-				case 2: Map_of_shuriken = Convert.ToInt32("11010", 2);;
+				case 2: Map_of_shuriken = Convert.ToInt32("11010", 2);
 					break;
-				case 3: Map_of_shuriken = Convert.ToInt32("11100", 2);;
+				case 3: Map_of_shuriken = Convert.ToInt32("11100", 2);
 					break;
 				}
 			}
 			else if (trap_type == Traps.Shuriken_wall_hard) {
 				Random_number = UnityEngine.Random.Range(0, 3);
 				switch (Random_number) {
-				case 0: Map_of_shuriken = Convert.ToInt32("10111", 2);;
+				case 0: Map_of_shuriken = Convert.ToInt32("10111", 2);
 					break;
-				case 1: Map_of_shuriken = Convert.ToInt32("11011", 2);;
+				case 1: Map_of_shuriken = Convert.ToInt32("11011", 2);
 					break;
-				case 2: Map_of_shuriken = Convert.ToInt32("11101", 2);;
+				case 2: Map_of_shuriken = Convert.ToInt32("11101", 2);
 					break;
 				}
 			}
-
-			int Type_1 = Map_of_shuriken & 16;
-			int Type_2 = Map_of_shuriken & 8;
-			int Type_3 = Map_of_shuriken & 4;
-			int Type_4 = Map_of_shuriken & 2;
-			int Type_5 = Map_of_shuriken & 1;
 
 			float Wall_shift_x = shift_x;
 
@@ -258,11 +252,11 @@ public class Generation : MonoBehaviour {
 				Change_zone_cooldown+= SHIFT_RANDOM_WALL;
 			}
 			
-			if (Type_1 == 16) Create_Trap (Traps.Shuriken_very_low, Wall_shift_x);
-			if (Type_2 == 8) Create_Trap (Traps.Shuriken_low, Wall_shift_x);
-			if (Type_3 == 4) Create_Trap (Traps.Shuriken_middle, Wall_shift_x);
-			if (Type_4 == 2) Create_Trap (Traps.Shuriken_high, Wall_shift_x);
-			if (Type_5 == 1) Create_Trap (Traps.Shuriken_very_high, Wall_shift_x);
+			if ((Map_of_shuriken & 16) == 16) Create_Trap (Traps.Shuriken_very_low, Wall_shift_x);
+			if ((Map_of_shuriken & 8) == 8) Create_Trap (Traps.Shuriken_low, Wall_shift_x);
+			if ((Map_of_shuriken & 4) == 4) Create_Trap (Traps.Shuriken_middle, Wall_shift_x);
+			if ((Map_of_shuriken & 2) == 2) Create_Trap (Traps.Shuriken_high, Wall_shift_x);
+			if ((Map_of_shuriken & 1) == 1) Create_Trap (Traps.Shuriken_very_high, Wall_shift_x);
 		}
 		else if (trap_type == Traps.Spikes_up_and_middle_shuriken) {
 			Create_Trap (Traps.Spikes_up, shift_x);
@@ -355,7 +349,6 @@ public class Generation : MonoBehaviour {
 	}
 
 	private static float Shift_from_Camera () {
-		float Current_X = Camera.main.ViewportToWorldPoint (new Vector3 (1f, 0, 0)).x + X_SHIFT_FROM_CAMERA;
-		return Current_X;
+		return Camera.main.ViewportToWorldPoint (new Vector3 (1f, 0, 0)).x + X_SHIFT_FROM_CAMERA;
 	}
 }

@@ -131,7 +131,7 @@ public class Player_Script : MonoBehaviour
 				Set_Audio_Run (true);
 				Set_Audio_Fly (false);
 				Sound.Play_Sound (Sound.Type_of_sound.Player_fall, 1);
-				_animator.Play (("run"));
+				_animator.Play ("run");
 			}
 		} else {
 			On_ground = false;
