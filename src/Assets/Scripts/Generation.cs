@@ -26,10 +26,10 @@ public class Generation : MonoBehaviour {
 	private static float Current_difficulty;
 
 	public static void Generate_Level () {
-		if (Current_difficulty < 100f) {
+		if (Current_difficulty < Difficulty.MAX_DIFFICULTY) {
 			Current_difficulty = Difficulty.Difficulty_of_game ();
 
-			if (Current_difficulty == 100f) Main.Turn_On_Hardmode();
+			if (Current_difficulty == Difficulty.MAX_DIFFICULTY) Main.Turn_On_Hardmode();
 		}
 
 		float Current_Player_X = Main._Player_Script.Current_X;
@@ -43,7 +43,7 @@ public class Generation : MonoBehaviour {
 	}
 
 	public static void Generation_Restart () {
-		Current_difficulty = 0f;
+		Current_difficulty = Difficulty.START_DIFFICULTY;
 		Change_zone_cooldown = 0f;
 		Generate_danger_cooldown = 0f;
 		

@@ -53,7 +53,7 @@ public class Light : MonoBehaviour {
 	}
 
 	public static Color Get_Color_from_Difficulty () {
-		return new Color(1f, (100f - Difficulty.Difficulty_of_game())/100f, (100f - Difficulty.Difficulty_of_game())/100f);
+		return new Color(1f, (Difficulty.MAX_DIFFICULTY - Difficulty.Difficulty_of_game())/Difficulty.MAX_DIFFICULTY, (Difficulty.MAX_DIFFICULTY - Difficulty.Difficulty_of_game())/Difficulty.MAX_DIFFICULTY);
 	}
 
 }
