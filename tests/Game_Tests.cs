@@ -18,6 +18,7 @@ public class Game_Tests
 		if (save != null) File.WriteAllText(prefs, save);
 		Environment.SetEnvironmentVariable("PLAYER_PREFS_FILE", prefs);
 		Main.DEBUG__GOD_MODE = god_mode;
+		Main.DEBUG__ONLY_MOBILE = false;
 		Random.seed = seed;
 		Scene.Build();
 		Run(0.6f);
